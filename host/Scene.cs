@@ -266,18 +266,17 @@ public static class Scene
 		return panel.gameObject;
 	}
 
-	static Transform Window (string name, Transform parent, out GameObject background, out GameObject inner)
+	static Transform Window (string name, Component window, out GameObject background, out GameObject inner)
 	{
-		Transform window = Make (name, parent).transform;
-		background = Make (name + "Background", window);
-		inner = Make (name + "Panel", window);
+		background = Make (name + "Background", window.transform);
+		inner = Make (name + "Panel", window.transform);
 		return inner.transform;
 	}
 
 	static void QuestDataWindow (Transform parent)
 	{
 		QuestDataWindowController w = Make<QuestDataWindowController> ("QuestDataWindow", parent);
-		Transform p = Window ("QuestData", w.transform, out w.Background, out w.InnerPanel);
+		Transform p = Window ("QuestData", w, out w.Background, out w.InnerPanel);
 		w.AvatarImage = Make<Image> ("Avatar", p);
 		w.QuestAvatarName = Label ("AvatarName", p);
 		w.QuestDescription = Label ("Description", p);
@@ -295,7 +294,7 @@ public static class Scene
 	static void MaterialGraphWindow (Transform parent)
 	{
 		MaterialGraphWindowController w = Make<MaterialGraphWindowController> ("MaterialGraphWindow", parent);
-		Transform p = Window ("MaterialGraph", w.transform, out w.Background, out w.InnerPanel);
+		Transform p = Window ("MaterialGraph", w, out w.Background, out w.InnerPanel);
 		w.MaterialName = Label ("MaterialName", p);
 		w.NeedBuildingLevel = Label ("NeedBuildingLevel", p);
 		w.MinPrice = Label ("MinPrice", p);
@@ -309,7 +308,7 @@ public static class Scene
 	static void UpdateWindow (Transform parent)
 	{
 		UpdateWindowController w = Make<UpdateWindowController> ("UpdateWindow", parent);
-		Transform p = Window ("Update", w.transform, out w.Background, out w.InnerPanel);
+		Transform p = Window ("Update", w, out w.Background, out w.InnerPanel);
 		w.Title = Label ("Title", p);
 		w.UpdateLevel = Label ("Level", p);
 		w.UpdateLevelInfo = Label ("Info", p);
@@ -322,7 +321,7 @@ public static class Scene
 	static void ConfirmationWindow (Transform parent)
 	{
 		ConfirmationController w = Make<ConfirmationController> ("ConfirmationWindow", parent);
-		Transform p = Window ("Confirmation", w.transform, out w.Background, out w.InnerPanel);
+		Transform p = Window ("Confirmation", w, out w.Background, out w.InnerPanel);
 		w.Title = Label ("Title", p);
 		w.Description = Label ("Description", p);
 		w.BTN_OK = ButtonTo ("ConfirmOK", p, null);
@@ -333,7 +332,7 @@ public static class Scene
 	static void InformationWindow (Transform parent)
 	{
 		InformationWindowController w = Make<InformationWindowController> ("InformationWindow", parent);
-		Transform p = Window ("Information", w.transform, out w.Background, out w.InnerPanel);
+		Transform p = Window ("Information", w, out w.Background, out w.InnerPanel);
 		w.Title = Label ("Title", p);
 		w.Description = Label ("Description", p);
 		w.BTN_OK = ButtonTo ("InfoOK", p, "OK");

@@ -112,7 +112,7 @@ public class GameController : JaldeRexSingleton<GameController>
 
 	void ShowNeedEnergyWindow (int IntValue)
 	{
-		JaldeRexSingleton<InformationWindowController>.Instance.SetInformationWindow ("Not Enough Money", "You need " + IntValue.ToString ("N2") 
+		JaldeRexSingleton<InformationWindowController>.Instance.SetInformationWindow ("Not Enough Energy", "You need " + IntValue.ToString ("N2") 
 			+ " Energy\nWatch VideoAd to get " + (JaldeRexSingleton<GameSettings>.Instance.VideoWatchBonus_Energy) + " Energy", JaldeRexSingleton<AdvertisingController>.Instance.ShowRewardedVideoForEnergy, null);
 		
 		

@@ -633,6 +633,10 @@ public class MapItem : MonoBehaviour, IPointerClickHandler {
 				}
 			}
 
+			// Reloaded from the database so the new deposits carry the MapItemMaterialID that
+			// extraction saves and deletes by.
+			checkMaterials();
+
 			if (OnMapItemExplorated != null)
 			{
 				OnMapItemExplorated(this);
@@ -729,6 +733,10 @@ public class MapItem : MonoBehaviour, IPointerClickHandler {
 				}
 			}
 
+
+			// Reloaded from the database so the new deposits carry the MapItemMaterialID that
+			// extraction saves and deletes by.
+			checkMaterials();
 
 			if (OnMapItemExplorated != null)
 			{
