@@ -28,10 +28,10 @@ public static class Scene
 		Player.Frame ();
 	}
 
-	/// <summary>An active object by its name or by its path as Texts prints it.</summary>
+	/// <summary>An active object by its name, or by its path as Texts prints it or that path's end.</summary>
 	public static GameObject Find (string nameOrPath)
 	{
-		return Player.SceneObjects.FirstOrDefault (go => go.activeInHierarchy && (go.name == nameOrPath || PathOf (go) == nameOrPath));
+		return Player.SceneObjects.FirstOrDefault (go => go.activeInHierarchy && (go.name == nameOrPath || ("/" + PathOf (go)).EndsWith ("/" + nameOrPath)));
 	}
 
 	/// <summary>The path from the root; among active siblings of one name, [n] counts from 1.</summary>
