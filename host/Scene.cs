@@ -111,8 +111,6 @@ public static class Scene
 	static void Build ()
 	{
 		Make<GameSettings> ("GameSettings");
-		DatabaseController database = Make<DatabaseController> ("Database");
-		database.dbManager = database.gameObject.AddComponent<SimpleSQLManager> ();
 		DatabaseTables tables = Make<DatabaseTables> ("DatabaseTables");
 		tables.AvatarFirstNames.AddRange (new[] { "Ada", "Cem", "Deniz", "Elif", "Mert" });
 		tables.AvatarSecondNames.AddRange (new[] { "Kaya", "Demir", "Aksoy", "Yildiz" });
@@ -157,7 +155,11 @@ public static class Scene
 		map.RT = Sized (map.gameObject, 480, 360);
 		map.MapItemPrefab = TilePrefab ();
 
+		// Start runs in creation order: the left side shows only its map panel before the database
+		// starts the game, and the map panel selects its tile again once the tiles have loaded.
 		LeftSideController left = gamePanel.LeftSide.gameObject.AddComponent<LeftSideController> ();
+		DatabaseController database = Make<DatabaseController> ("Database");
+		database.dbManager = database.gameObject.AddComponent<SimpleSQLManager> ();
 		left.SelectedMapItemField = Label ("SelectedField", left.transform);
 		ButtonTo ("MapTab", left.transform, "Map", left.OpenMapFieldPanel);
 		ButtonTo ("StockTab", left.transform, "Stock", left.OpenStockPanel);

@@ -170,7 +170,7 @@ public class Company : JaldeRexSingleton<Company>
 
     /// <summary>
     /// Nothing happens unless the stock covers the quest count. The reward is price times count,
-    /// e.g. 2.5 * 40 = 100 money.
+    /// e.g. 2.5 * 40 = 100 money, and the delivered count leaves stock.
     /// </summary>
     public void CompleteQuest(Quest Q)
     {
@@ -179,6 +179,7 @@ public class Company : JaldeRexSingleton<Company>
             float TotalQuestPrice = (Q.QuestMaterialPrice * Q.QuestMaterialCount);
             AddMoney(TotalQuestPrice);
             AddPoints(Q.QuestPoints);
+            Q.QuestMaterial.RemoveMaterial(Q.QuestMaterialCount);
             Q.QuestCompleted();
             CQuests.Remove(Q);
             string sql = "DELETE FROM Quests WHERE QuestID=?";

@@ -291,9 +291,8 @@ public class DatabaseTables : JaldeRexSingleton<DatabaseTables>
 		
 		string SQL_Text = "INSERT INTO Quests (QuestAvatarID, QuestAvatarName,QuestDescription,QuestMaterialID,QuestPoints,QuestMaterialPrice,QuestMaterialCount,QuestMaterialCountReceived,QuestEndTime) ";
 
-		// The value is 0..Count-1, but material IDs start at 1. A 0 gives a quest with 0 points
-		// and material ID 0.
-		int RandomMaterialIDForReceive = UnityEngine.Random.Range (0, JaldeRexSingleton<Company>.Instance.CMaterials.Count);
+		// Material IDs run 1..Count; the int upper bound is excluded.
+		int RandomMaterialIDForReceive = UnityEngine.Random.Range (1, JaldeRexSingleton<Company>.Instance.CMaterials.Count + 1);
 		
 		int RandomCountForReceive = UnityEngine.Random.Range (1000, 10000);
 		// Points use integer division. For example, ID 4 with count 1999 gives 4 * 3 = 12.
