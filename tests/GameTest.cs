@@ -25,6 +25,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest ()
 	{
 		Console.SetOut (Log);
+		Advertisement.Available = AndroidAdMobController.Available = Chartboost.Available = true;
 		Start ();
 	}
 
@@ -37,7 +38,6 @@ public abstract class GameTest : IDisposable
 					f.SetValue (null, null);
 			}
 		}
-		Advertisement.Available = AndroidAdMobController.Available = Chartboost.Available = true;
 		Scene.Load (Folder);
 	}
 
