@@ -101,6 +101,14 @@ public static class Scene
 		return button;
 	}
 
+	/// <summary>A button with the text a script writes into, such as a cost or a level.</summary>
+	static GameObject ButtonWithText (string name, Transform parent, string caption, string textName, out Text text, params UnityAction[] actions)
+	{
+		Button button = ButtonTo (name, parent, caption, actions);
+		text = Label (textName, button.transform);
+		return button.gameObject;
+	}
+
 	static RectTransform Sized (GameObject go, float width, float height)
 	{
 		RectTransform rt = go.GetComponent<RectTransform> ();
@@ -204,22 +212,14 @@ public static class Scene
 	{
 		MapFieldPanelController panel = Make<MapFieldPanelController> ("MapFieldPanel", parent);
 		Transform t = panel.transform;
-		panel.BTN_Exploration_Land = ButtonTo ("ExploreLand", t, "Explore land").gameObject;
-		panel.BTN_Exploration_Land_Cost = Label ("Cost", panel.BTN_Exploration_Land.transform);
-		panel.BTN_Exploration_Sea = ButtonTo ("ExploreSea", t, "Explore sea").gameObject;
-		panel.BTN_Exploration_Sea_Cost = Label ("Cost", panel.BTN_Exploration_Sea.transform);
-		panel.BTN_Extraction_Land_Mine = ButtonTo ("BuildMine", t, "Build mine").gameObject;
-		panel.BTN_Extraction_Land_Mine_Cost = Label ("Cost", panel.BTN_Extraction_Land_Mine.transform);
-		panel.BTN_Extraction_Update_Land_Mine = ButtonTo ("UpgradeMine", t, null).gameObject;
-		panel.BTN_Extraction_Update_Land_Mine_Level = Label ("Level", panel.BTN_Extraction_Update_Land_Mine.transform);
-		panel.BTN_Extraction_Land_Oil = ButtonTo ("BuildOilWell", t, "Build oil well").gameObject;
-		panel.BTN_Extraction_Land_Oil_Cost = Label ("Cost", panel.BTN_Extraction_Land_Oil.transform);
-		panel.BTN_Extraction_Update_Land_Oil = ButtonTo ("UpgradeOilWell", t, null).gameObject;
-		panel.BTN_Extraction_Update_Land_Oil_Level = Label ("Level", panel.BTN_Extraction_Update_Land_Oil.transform);
-		panel.BTN_Extraction_Sea_Oil = ButtonTo ("BuildOilPlatform", t, "Build oil platform").gameObject;
-		panel.BTN_Extraction_Sea_Oil_Cost = Label ("Cost", panel.BTN_Extraction_Sea_Oil.transform);
-		panel.BTN_Extraction_Update_Sea_Oil = ButtonTo ("UpgradeOilPlatform", t, null).gameObject;
-		panel.BTN_Extraction_Update_Sea_Oil_Level = Label ("Level", panel.BTN_Extraction_Update_Sea_Oil.transform);
+		panel.BTN_Exploration_Land = ButtonWithText ("ExploreLand", t, "Explore land", "Cost", out panel.BTN_Exploration_Land_Cost);
+		panel.BTN_Exploration_Sea = ButtonWithText ("ExploreSea", t, "Explore sea", "Cost", out panel.BTN_Exploration_Sea_Cost);
+		panel.BTN_Extraction_Land_Mine = ButtonWithText ("BuildMine", t, "Build mine", "Cost", out panel.BTN_Extraction_Land_Mine_Cost);
+		panel.BTN_Extraction_Update_Land_Mine = ButtonWithText ("UpgradeMine", t, null, "Level", out panel.BTN_Extraction_Update_Land_Mine_Level);
+		panel.BTN_Extraction_Land_Oil = ButtonWithText ("BuildOilWell", t, "Build oil well", "Cost", out panel.BTN_Extraction_Land_Oil_Cost);
+		panel.BTN_Extraction_Update_Land_Oil = ButtonWithText ("UpgradeOilWell", t, null, "Level", out panel.BTN_Extraction_Update_Land_Oil_Level);
+		panel.BTN_Extraction_Sea_Oil = ButtonWithText ("BuildOilPlatform", t, "Build oil platform", "Cost", out panel.BTN_Extraction_Sea_Oil_Cost);
+		panel.BTN_Extraction_Update_Sea_Oil = ButtonWithText ("UpgradeOilPlatform", t, null, "Level", out panel.BTN_Extraction_Update_Sea_Oil_Level);
 		panel.StockScrollView = Make ("FieldMaterials", t);
 		panel.StockScrollContent = Make ("Content", panel.StockScrollView.transform);
 
@@ -236,8 +236,7 @@ public static class Scene
 	{
 		StockPanelController panel = Make<StockPanelController> ("StockPanel", parent);
 		panel.ContentField = Make ("StockContent", panel.transform);
-		Button sellAll = ButtonTo ("SellAll", panel.transform, null, company.SellAllMaterials);
-		panel.TotalSellPrice = Label ("TotalSellPrice", sellAll.transform, "Sell All");
+		ButtonWithText ("SellAll", panel.transform, null, "TotalSellPrice", out panel.TotalSellPrice, company.SellAllMaterials);
 
 		GameObject bar = Make ("CompanyMaterialBar");
 		CompanyMaterialBar barController = bar.AddComponent<CompanyMaterialBar> ();
@@ -302,8 +301,7 @@ public static class Scene
 		w.MinPrice = Label ("MinPrice", p);
 		w.MaxPrice = Label ("MaxPrice", p);
 		w.CurrentPrice = Label ("CurrentPrice", p);
-		w.SellButton = ButtonTo ("Sell", p, null);
-		w.TotalPrice = Label ("TotalPrice", w.SellButton.transform);
+		w.SellButton = ButtonWithText ("Sell", p, null, "TotalPrice", out w.TotalPrice).GetComponent<Button> ();
 		ButtonTo ("MaterialGraphClose", p, "Close", w.CloseWindow);
 	}
 
@@ -326,8 +324,7 @@ public static class Scene
 		Transform p = Window ("Confirmation", w, out w.Background, out w.InnerPanel);
 		w.Title = Label ("Title", p);
 		w.Description = Label ("Description", p);
-		w.BTN_OK = ButtonTo ("ConfirmOK", p, null);
-		w.Price = Label ("Price", w.BTN_OK.transform);
+		w.BTN_OK = ButtonWithText ("ConfirmOK", p, null, "Price", out w.Price).GetComponent<Button> ();
 		w.BTN_CANCEL = ButtonTo ("ConfirmCancel", p, "Cancel");
 	}
 
@@ -384,8 +381,8 @@ public static class Scene
 		houseAd.socialContext = Label ("SocialContext", houseAd.transform, "Free");
 		houseAd.coverImage = Make<Image> ("Cover", houseAd.transform);
 		houseAd.iconImage = Make<Image> ("Icon", houseAd.transform);
-		houseAd.callToActionButton = ButtonTo ("HouseAdButton", houseAd.transform, null);
-		houseAd.callToAction = Label ("CallToAction", houseAd.callToActionButton.transform, "Install");
+		houseAd.callToActionButton = ButtonWithText ("HouseAdButton", houseAd.transform, null, "CallToAction", out houseAd.callToAction).GetComponent<Button> ();
+		houseAd.callToAction.text = "Install";
 		return pause;
 	}
 }

@@ -33,7 +33,7 @@ namespace SimpleSQL
 	{
 		static readonly Dictionary<string, sqlite3> connections = new Dictionary<string, sqlite3> ();
 
-		public string databaseFile = "game.db";
+		const string DatabaseFile = "game.db";
 
 		static SimpleSQLManager ()
 		{
@@ -47,7 +47,7 @@ namespace SimpleSQL
 
 		public SimpleDataTable QueryGeneric (string sql, params object[] args)
 		{
-			sqlite3 db = Open (Path.Combine (Application.persistentDataPath, databaseFile));
+			sqlite3 db = Open (Path.Combine (Application.persistentDataPath, DatabaseFile));
 			sqlite3_stmt stmt;
 			Check (raw.sqlite3_prepare_v2 (db, sql, out stmt), db);
 			using (stmt) {

@@ -57,6 +57,14 @@ public abstract class GameTest : IDisposable
 		Player.Frame ();
 	}
 
+	/// <summary>Selects the tile, taps the button and confirms.</summary>
+	protected static void Confirm (string tile, string button)
+	{
+		Tap ("MapItem_" + tile);
+		Tap (button);
+		Tap ("ConfirmOK");
+	}
+
 	protected static void Key (KeyCode key)
 	{
 		Player.ReleaseKey (key);

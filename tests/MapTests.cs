@@ -18,13 +18,6 @@ public class MapTests : GameTest
 		return Scene.Find ("MapItem_" + coordinate).GetComponent<MapItem> ();
 	}
 
-	static void Confirm (string tile, string button)
-	{
-		Tap ("MapItem_" + tile);
-		Tap (button);
-		Tap ("ConfirmOK");
-	}
-
 	static string[] Buttons ()
 	{
 		return new[] { "ExploreLand", "ExploreSea", "BuildMine", "UpgradeMine", "BuildOilWell", "UpgradeOilWell", "BuildOilPlatform", "UpgradeOilPlatform" }.Where (Shown).ToArray ();

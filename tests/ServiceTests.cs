@@ -121,11 +121,8 @@ public class ServiceTests : GameTest
 	public void ResetStartsANewGameAndCancelClosesTheWindow ()
 	{
 		Tap ("Resume");
-		Tap ("MapItem_A1");
-		Tap ("ExploreLand");
-		Tap ("ConfirmOK");
-		Tap ("BuildMine");
-		Tap ("ConfirmOK");
+		Confirm ("A1", "ExploreLand");
+		Confirm ("A1", "BuildMine");
 		Company.CMaterials [0].AddMaterial (5f);
 		Tap ("StockTab");
 		Key (KeyCode.Escape);

@@ -25,11 +25,8 @@ public class StartTests : GameTest
 	public void ContinueUpgradesOnceThenKeepsTheGameAsLeft ()
 	{
 		Tap ("Resume");
-		Tap ("MapItem_A1");
-		Tap ("ExploreLand");
-		Tap ("ConfirmOK");
-		Tap ("BuildMine");
-		Tap ("ConfirmOK");
+		Confirm ("A1", "ExploreLand");
+		Confirm ("A1", "BuildMine");
 		Wait (6);
 		int savedDate = (int)Rows ("SELECT CompanyDate FROM Company") [0] ["CompanyDate"];
 

@@ -116,8 +116,8 @@ public class StockTests : GameTest
 		for (int frame = 0; frame < 20 * 14; frame++) {
 			Wait (1.0 / 14);
 			float[] now = Company.CMaterials.Select (m => m.MaterialPrice).ToArray ();
-			if (!now.SequenceEqual (last))
-				drifts++;
+			if (!now.SequenceEqual (last) && ++drifts == 1)
+				Assert.True (Stock (24).MaterialPrice < Stock (24).MaxPrice);
 			Assert.All (Company.CMaterials.Select ((m, i) => (m, i)), p => {
 				Assert.InRange (p.m.MaterialPrice, p.m.MinPrice, p.m.MaxPrice);
 				Assert.InRange (p.m.MaterialPrice - last [p.i], -0.0501f, 0.0501f);
@@ -125,7 +125,6 @@ public class StockTests : GameTest
 			last = now;
 		}
 		Assert.InRange (drifts, 5, 9);
-		Assert.True (Stock (24).MaterialPrice < Stock (24).MaxPrice);
 		Assert.Equal (Stock (24).MaterialPrice, (double)Rows ("SELECT MaterialPrice FROM Materials WHERE MaterialID=24") [0] ["MaterialPrice"], 0.0001);
 		Assert.Equal ("$ " + Stock (3).MaterialPrice.ToString ("N2", Turkish), Text (SellWindow + "CurrentPrice"));
 	}

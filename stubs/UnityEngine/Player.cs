@@ -31,10 +31,10 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo> ();
 		static int frameCount;
 
-		public static bool Playing { get; private set; }
+		static bool Playing;
 
 		/// <summary>Seconds of game time played since Load.</summary>
-		public static double Now { get; private set; }
+		internal static double Now { get; private set; }
 
 		/// <summary>The scene's objects, prefabs left out, in creation order.</summary>
 		public static IReadOnlyList<GameObject> SceneObjects { get { return objects; } }
