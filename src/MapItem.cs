@@ -171,7 +171,8 @@ public class MapItem : MonoBehaviour, IPointerClickHandler {
 					ShowBuildingImage(2);
 				}
 
-				// Add Events
+				// Add Events, once however often the game gets ready
+				Company.OnExtractMaterial-=ExtractMaterials;
 				Company.OnExtractMaterial+=ExtractMaterials;
 			}
 		}

@@ -139,6 +139,18 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
+	public void ABuildingExtractsOnceASecondAfterTheUpgradeStart ()
+	{
+		Confirm ("D9", "ExploreSea");
+		Confirm ("D9", "BuildOilPlatform");
+		Start ();
+		CompanyMaterials stock = Company.CMaterials.Single (m => m.MaterialID == 23);
+		float before = stock.MaterialCount;
+		Wait (2);
+		Assert.Equal (2 * 0.10f, stock.MaterialCount - before, 0.001);
+	}
+
+	[Fact]
 	public void UpgradesCostMoneyThenEnergyAndScoreTheNewLevel ()
 	{
 		Confirm ("A1", "ExploreLand");
