@@ -91,7 +91,7 @@ namespace UnityEngine
 				if (c.frame >= frameCount)
 					continue;
 				c.frame = frameCount;
-				if (!c.owner.isActiveAndEnabled || !c.routine.MoveNext ())
+				if (!c.owner.isActiveAndEnabled || !Logged (c.routine.MoveNext))
 					routines.Remove (c);
 			}
 			for (;;) {
@@ -122,7 +122,10 @@ namespace UnityEngine
 				if (handlers.Length == 0)
 					continue;
 				foreach (EventSystems.IPointerClickHandler h in handlers)
-					h.OnPointerClick (new EventSystems.PointerEventData ());
+					Logged (() => {
+						h.OnPointerClick (new EventSystems.PointerEventData ());
+						return true;
+					});
 				return;
 			}
 		}
@@ -237,14 +240,20 @@ namespace UnityEngine
 		internal static object Call (MonoBehaviour mb, string name)
 		{
 			MethodInfo m = Method (mb.GetType (), name);
-			if (m == null)
-				return null;
+			object result = null;
+			if (m != null)
+				Logged (() => (result = m.Invoke (mb, null)) != null);
+			return result;
+		}
+
+		/// <summary>Like Unity, a script's exception is logged and the frame goes on.</summary>
+		static bool Logged (Func<bool> step)
+		{
 			try {
-				return m.Invoke (mb, null);
-			} catch (TargetInvocationException e) {
-				// Like Unity, a script's exception is logged and the frame goes on.
-				Debug.LogError (e.InnerException);
-				return null;
+				return step ();
+			} catch (Exception e) {
+				Debug.LogError (e is TargetInvocationException ? e.InnerException : e);
+				return false;
 			}
 		}
 
