@@ -189,7 +189,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine (string methodName)
 		{
-			return isActiveAndEnabled ? StartCoroutine ((IEnumerator)Player.Call (this, methodName)) : null;
+			return StartCoroutine ((IEnumerator)Player.Call (this, methodName));
 		}
 
 		public Coroutine StartCoroutine (IEnumerator routine)

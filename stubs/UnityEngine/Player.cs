@@ -240,20 +240,17 @@ namespace UnityEngine
 		internal static object Call (MonoBehaviour mb, string name)
 		{
 			MethodInfo m = Method (mb.GetType (), name);
-			object result = null;
-			if (m != null)
-				Logged (() => (result = m.Invoke (mb, null)) != null);
-			return result;
+			return m == null ? null : Logged (() => m.Invoke (mb, null));
 		}
 
 		/// <summary>Like Unity, a script's exception is logged and the frame goes on.</summary>
-		static bool Logged (Func<bool> step)
+		static T Logged<T> (Func<T> step)
 		{
 			try {
 				return step ();
 			} catch (Exception e) {
 				Debug.LogError (e is TargetInvocationException ? e.InnerException : e);
-				return false;
+				return default(T);
 			}
 		}
 
