@@ -80,6 +80,24 @@ public class AdvertisingController : JaldeRexSingleton<AdvertisingController> {
         Chartboost.didClickRewardedVideo += didClickRewardedVideo;
     }
 
+    void OnDestroy()
+    {
+        Chartboost.didCacheInterstitial -= didCacheInterstitial;
+        Chartboost.didDisplayInterstitial -= didDisplayInterstitial;
+        Chartboost.didClickInterstitial -= didClickInterstitial;
+        Chartboost.didCloseInterstitial -= didCloseInterstitial;
+
+        Chartboost.didCompleteRewardedVideo -= didCompleteRewardedVideo;
+        Chartboost.didCacheRewardedVideo -= didCacheRewardedVideo;
+        Chartboost.didClickRewardedVideo -= didClickRewardedVideo;
+
+        Singleton<AndroidAdMobController>.Instance.OnInterstitialLoaded -= OnInterstisialsLoaded;
+        Singleton<AndroidAdMobController>.Instance.OnInterstitialOpened -= OnInterstisialsOpen;
+        Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed -= OnInterstisialsClose;
+        Singleton<AndroidAdMobController>.Instance.OnRewardedVideoLoaded -= HandleOnRewardedVideoLoaded;
+        Singleton<AndroidAdMobController>.Instance.OnRewardedVideoAdClosed -= HandleOnRewardedVideoAdClosed;
+    }
+
 
     void didClickRewardedVideo(CBLocation obj)
     {

@@ -47,6 +47,13 @@ public class Company : JaldeRexSingleton<Company>
         MapItemMaterial.OnMapItemMaterialExtracted += UpdateCompanyMaterials;
     }
 
+    void OnDestroy()
+    {
+        GameController.OnGameReady -= DatabaseReady;
+        GameController.OnGameReset -= DatabaseReady;
+        MapItemMaterial.OnMapItemMaterialExtracted -= UpdateCompanyMaterials;
+    }
+
     void Update()
     {
         if (CompanyReady)

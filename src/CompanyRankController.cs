@@ -26,6 +26,15 @@ public class CompanyRankController : JaldeRexSingleton<CompanyRankController>
         Company.OnCompanyPointsChanged += Company_OnCompanyPointsChanged;
     }
 
+    void OnDestroy()
+    {
+        GooglePlayConnection.ActionPlayerConnected -= this.OnPlayerConnected;
+        GooglePlayConnection.ActionPlayerDisconnected -= this.OnPlayerDisconnected;
+        GooglePlayManager.ActionLeaderboardsLoaded -= GooglePlayManager_ActionLeaderboardsLoaded;
+        GooglePlayManager.ActionScoreSubmited -= GooglePlayManager_ActionScoreSubmited;
+        Company.OnCompanyPointsChanged -= Company_OnCompanyPointsChanged;
+    }
+
     void Start()
     {
         TXT_CompanyRank.gameObject.SetActive(false);

@@ -40,11 +40,16 @@ public class GameController : JaldeRexSingleton<GameController>
 		Singleton<AndroidGoogleAnalytics>.Instance.StartTracking ();
 		Singleton<AndroidGoogleAnalytics>.Instance.SetTrackerID ("UA-XXXXXXXX-X");
 
-		// These handlers are added to static events and never removed. A second GameController
-		// would add them again.
+		// These handlers are added to static events and removed in OnDestroy.
 		Company.OnNeedMoreMoney += ShowNeedMoneyWindow;
 		Company.OnNeedMoreEnergy += ShowNeedEnergyWindow;
 
+	}
+
+	void OnDestroy ()
+	{
+		Company.OnNeedMoreMoney -= ShowNeedMoneyWindow;
+		Company.OnNeedMoreEnergy -= ShowNeedEnergyWindow;
 	}
 
 	void Start ()

@@ -13,10 +13,14 @@ public class LeftSideController : MonoBehaviour {
 
 	/// <summary>
 	/// Subscribed in Awake to a static event, so clicks are heard even while this object is
-	/// inactive; nothing here unsubscribes.
+	/// inactive; OnDestroy unsubscribes.
 	/// </summary>
 	private void Awake(){
 		MapItem.OnMapItemClicked += MapItemSelected;
+		}
+
+	void OnDestroy(){
+		MapItem.OnMapItemClicked -= MapItemSelected;
 		}
 
 

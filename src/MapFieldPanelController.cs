@@ -36,10 +36,14 @@ public class MapFieldPanelController : MonoBehaviour {
 	public static event MapFieldPanelAction OnBuildingUpdateButtonClick;
 
 	/// <summary>
-	/// Subscribed to a static reset event with no matching unsubscribe here.
+	/// Subscribed to a static reset event, unsubscribed in OnDestroy.
 	/// </summary>
 	void Awake(){
 		GameController.OnGameReset += GameController_OnGameReset;
+		}
+
+	void OnDestroy(){
+		GameController.OnGameReset -= GameController_OnGameReset;
 		}
 
 	void  GameController_OnGameReset (){

@@ -56,10 +56,17 @@ public class MapItem : MonoBehaviour, IPointerClickHandler {
 		Building=null;
 		GameController.OnGameReset += GameController_OnGameReset;
 		GameController.OnGameReady += GameController_OnGameReady;
-		// Each tile subscribes to a static event and is never unsubscribed here, so a destroyed
-		// tile stays reachable from that event.
+		// Each static subscription is removed in OnDestroy, so a destroyed tile leaves no handler.
 		OnMapItemClicked += checkSelection;
 		HideBuildingImage();
+	}
+
+	void OnDestroy()
+	{
+		GameController.OnGameReset -= GameController_OnGameReset;
+		GameController.OnGameReady -= GameController_OnGameReady;
+		OnMapItemClicked -= checkSelection;
+		Company.OnExtractMaterial -= ExtractMaterials;
 	}
 
 	void GameController_OnGameReady()

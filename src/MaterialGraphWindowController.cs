@@ -21,10 +21,15 @@ public class MaterialGraphWindowController : MonoBehaviour
 
     void Awake()
     {
-        // Subscribed in Awake and never removed, so both static events keep this object
-        // referenced.
+        // Subscribed in Awake and removed in OnDestroy.
         CompanyMaterialBar.OnCompanyMaterialClicked += new CompanyMaterialBar.CompanyMaterialBarAction(OpenMaterialSellPanel);
         MaterialBarController.OnMaterialClicked += new MaterialBarController.MaterialBarAction(GetCompanyMaterial);
+    }
+
+    void OnDestroy()
+    {
+        CompanyMaterialBar.OnCompanyMaterialClicked -= new CompanyMaterialBar.CompanyMaterialBarAction(OpenMaterialSellPanel);
+        MaterialBarController.OnMaterialClicked -= new MaterialBarController.MaterialBarAction(GetCompanyMaterial);
     }
 
     void GetCompanyMaterial(MapItemMaterial MIMaterial)

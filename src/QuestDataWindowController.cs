@@ -33,6 +33,12 @@ public class QuestDataWindowController : MonoBehaviour
         GameController.OnGameReset += CloseWindow;
     }
 
+    void OnDestroy()
+    {
+        QuestBar.OnCompanyQuestClicked -= QuestBar_OnCompanyQuestClicked;
+        GameController.OnGameReset -= CloseWindow;
+    }
+
     private void QuestBar_OnCompanyQuestClicked(Quest CQuest)
     {
         // Detach from the previous quest first. Otherwise its timer and material events would keep

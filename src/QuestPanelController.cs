@@ -25,6 +25,14 @@ public class QuestPanelController : MonoBehaviour
         Company.OnNextQuestSecondUpdated += Company_OnNextQuestSecondUpdated;
     }
 
+    void OnDestroy()
+    {
+        GameController.OnGameReset -= GameController_OnGameReset;
+        Company.OnCompanyQuestsLoaded -= UpdateQuestList;
+        Company.OnNewQuestAdded -= UpdateQuestList;
+        Company.OnNextQuestSecondUpdated -= Company_OnNextQuestSecondUpdated;
+    }
+
     void Company_OnNextQuestSecondUpdated(float FloatValue)
     {
         // Minutes are zero-padded and are dropped below one minute. For example, 75 gives "01:15",

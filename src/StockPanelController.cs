@@ -22,6 +22,10 @@ public class StockPanelController : MonoBehaviour {
     {
         GameController.OnGameReset += GameController_OnGameReset;
     }
+    void OnDestroy()
+    {
+        GameController.OnGameReset -= GameController_OnGameReset;
+    }
     void GameController_OnGameReset()
     {
         foreach (var CMB in CompanyMaterialList)

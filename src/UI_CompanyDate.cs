@@ -12,6 +12,12 @@ public class UI_CompanyDate : MonoBehaviour {
         GameController.OnGameReset += GameController_OnGameReset;
     }
 
+    void OnDestroy()
+    {
+        Company.OnCompanyDateChanged -= GameController_OnGameReset;
+        GameController.OnGameReset -= GameController_OnGameReset;
+    }
+
     private void GameController_OnGameReset()
     {
         DateValue.text = Company.Instance.getFormatedCompanyDate().ToString("dd.MM.yyyy | HH:mm");

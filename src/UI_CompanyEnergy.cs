@@ -21,6 +21,13 @@ public class UI_CompanyEnergy : MonoBehaviour, IPointerClickHandler
         GameController.OnGameReset += UpdateEnergy;
 	}
 
+	void OnDestroy()
+	{
+		Company.OnCompanyReady -= UpdateEnergy;
+		Company.OnCompanyEnergyChanged -= UpdateEnergy;
+		GameController.OnGameReset -= UpdateEnergy;
+	}
+
 	void UpdateEnergy()
 	{
         EnergyValue.text = Company.Instance.CompanyEnergy.ToString();

@@ -17,6 +17,11 @@ public class UI_GameSpeed : MonoBehaviour, IPointerClickHandler
         UpdateImage();
     }
 
+    void OnDestroy()
+    {
+        GameController.OnGameSpeedChange -= UpdateImage;
+    }
+
     void UpdateImage()
     {
         // Only speeds 1, 5 and 30 have their own icons; any other value shows the first icon.

@@ -26,6 +26,11 @@ public class UpdateWindowController : JaldeRexSingleton<UpdateWindowController>
         MapFieldPanelController.OnBuildingUpdateButtonClick += MapFieldPanelController_OnBuildingUpdateButtonClick;
     }
 
+    void OnDestroy()
+    {
+        MapFieldPanelController.OnBuildingUpdateButtonClick -= MapFieldPanelController_OnBuildingUpdateButtonClick;
+    }
+
     public void DestroyBuildingConfirmation()
     {
         // Does nothing when the item has no building. Otherwise this window closes before the

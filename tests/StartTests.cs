@@ -47,6 +47,24 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void AReloadedSceneLeavesTheOldObjectsOutOfTheStaticEvents ()
+	{
+		Tap ("Resume");
+		Confirm ("D9", "ExploreSea");
+		Confirm ("D9", "BuildOilPlatform");
+		Scene.Load (Folder);
+		Tap ("MapItem_D9");
+		Tap ("MaterialBar(Clone)[1]");
+		Tap ("StockTab");
+		Wait (3);
+		Key (KeyCode.Escape);
+		Tap ("Reset");
+		Tap ("ResetConfirm");
+		Tap ("MapItem_D9");
+		Assert.True (Scene.Find ("MapItem_D9").GetComponent<MapItem> ().SelectAnimation.activeSelf);
+	}
+
+	[Fact]
 	public void PauseShowsThePanelExactlyWhilePausedAndStopsTheClock ()
 	{
 		Tap ("Resume");

@@ -255,4 +255,12 @@ namespace UnityEngine
 		{
 		}
 	}
+
+	/// <summary>Thrown, as in Unity, when a script uses a destroyed object.</summary>
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException (string message) : base (message)
+		{
+		}
+	}
 }

@@ -114,6 +114,8 @@ namespace UnityEngine
 
 		public void SetActive (bool value)
 		{
+			if (destroyed)
+				throw new MissingReferenceException ("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			Player.SetActive (this, value);
 		}
 

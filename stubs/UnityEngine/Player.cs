@@ -302,6 +302,12 @@ namespace UnityEngine
 		static void Kill (GameObject go)
 		{
 			foreach (GameObject g in Tree (go).ToArray ()) {
+				foreach (Component c in g.components) {
+					if (c is MonoBehaviour mb && mb.awoken)
+						Send (mb, "OnDestroy");
+				}
+			}
+			foreach (GameObject g in Tree (go).ToArray ()) {
 				g.destroyed = true;
 				objects.Remove (g);
 				foreach (Component c in g.components) {
