@@ -81,14 +81,14 @@ public class MapItemMaterial
         if (MaterialCount >= ProductionAmount)
         {
             // Amount scales with game speed and building level, e.g. 2 per tick at speed 1.5 and
-            // level 3 takes 9.
-            float ExtractAmount = ProductionAmount * JaldeRexSingleton<GameController>.Instance.GameSpeed * MIB.BuildingLevel;
+            // level 3 takes 9, but never more than remains.
+            float ExtractAmount = Mathf.Min(MaterialCount, ProductionAmount * JaldeRexSingleton<GameController>.Instance.GameSpeed * MIB.BuildingLevel);
             MaterialCount -= ExtractAmount;
-            // The extracted amount is reported only when some remains; if this step drains the
-            // deposit, OnMapItemMaterialExtracted is not raised.
+            On_MapItemMaterialExtracted(MaterialID, ExtractAmount);
+            // The deposit's own event is raised only when some remains; a drained deposit reports
+            // OnMapItemMaterialConsumed instead.
             if (MaterialCount >= 0.01f)
             {
-                On_MapItemMaterialExtracted(MaterialID, ExtractAmount);
                 if (OnMapItemMaterialExtract != null)
                 {
                     OnMapItemMaterialExtract(this);

@@ -136,6 +136,13 @@ public class MapTests : GameTest
 		Wait (1);
 		Assert.Empty (Rows ("SELECT * FROM MapItemMaterials WHERE MaterialID=23"));
 		Assert.Contains (Scene.Texts (), t => t.path.Contains ("MaterialBar") && t.text == "0.00");
+
+		// A deposit holding less than one tick takes gives what is left.
+		float stockBefore = stock.MaterialCount;
+		gas.MaterialCount = 0.3f;
+		Wait (1);
+		Assert.Equal (stockBefore + 0.3f, stock.MaterialCount, 3);
+		Assert.Equal (0f, gas.MaterialCount);
 	}
 
 	[Fact]

@@ -97,6 +97,11 @@ namespace UnityEngine
 		{
 			return (float)Math.Round (f);
 		}
+
+		public static float Min (float a, float b)
+		{
+			return a < b ? a : b;
+		}
 	}
 
 	public static class Random
