@@ -16,6 +16,7 @@ public class AdvertisingController : JaldeRexSingleton<AdvertisingController> {
 
     bool Google_Ad_IsLoaded;
     bool Google_IsRewardedVideoAdReady = false;
+    bool Google_IsRewarded = false;
 
     /// <summary>
     /// Remembers what the last rewarded video was shown for, because the AdMob and Chartboost
@@ -61,6 +62,7 @@ public class AdvertisingController : JaldeRexSingleton<AdvertisingController> {
         Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed += OnInterstisialsClose;
         Singleton<AndroidAdMobController>.Instance.OnRewardedVideoLoaded += HandleOnRewardedVideoLoaded;
         Singleton<AndroidAdMobController>.Instance.OnRewardedVideoAdClosed += HandleOnRewardedVideoAdClosed;
+        Singleton<AndroidAdMobController>.Instance.OnRewarded += HandleOnRewarded;
 
         Singleton<AndroidAdMobController>.Instance.LoadRewardedVideo();
         Singleton<AndroidAdMobController>.Instance.LoadInterstitialAd();
@@ -96,6 +98,7 @@ public class AdvertisingController : JaldeRexSingleton<AdvertisingController> {
         Singleton<AndroidAdMobController>.Instance.OnInterstitialClosed -= OnInterstisialsClose;
         Singleton<AndroidAdMobController>.Instance.OnRewardedVideoLoaded -= HandleOnRewardedVideoLoaded;
         Singleton<AndroidAdMobController>.Instance.OnRewardedVideoAdClosed -= HandleOnRewardedVideoAdClosed;
+        Singleton<AndroidAdMobController>.Instance.OnRewarded -= HandleOnRewarded;
     }
 
 
@@ -195,9 +198,17 @@ public class AdvertisingController : JaldeRexSingleton<AdvertisingController> {
     }
 
     void HandleOnRewardedVideoAdClosed(){
-        // The reward is paid when the AdMob video closes, and the ready flag is cleared so the
-        // next request falls through to Chartboost until AdMob reports a new load.
+        // The ready flag is cleared and the next video requested, so requests fall through to
+        // Chartboost until AdMob reports the new load.
         Google_IsRewardedVideoAdReady = false;
+        Singleton<AndroidAdMobController>.Instance.LoadRewardedVideo();
+
+        // Paid only when AdMob reported the video watched to its end.
+        if (!Google_IsRewarded)
+        {
+            return;
+        }
+        Google_IsRewarded = false;
 
         if (RewardedVideoFor == "Money")
         {
@@ -207,6 +218,10 @@ public class AdvertisingController : JaldeRexSingleton<AdvertisingController> {
         {
             AddUserEnergy("AdMob");
         }
+    }
+
+    void HandleOnRewarded(){
+        Google_IsRewarded = true;
     }
 
     void HandleOnRewardedVideoLoaded(){

@@ -25,7 +25,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest ()
 	{
 		Console.SetOut (Log);
-		Advertisement.Available = AndroidAdMobController.Available = Chartboost.Available = true;
+		Advertisement.Available = AndroidAdMobController.Available = AndroidAdMobController.WatchedToEnd = Chartboost.Available = true;
 		Start ();
 	}
 

@@ -73,7 +73,11 @@ public class ServiceTests : GameTest
 		Advertisement.Available = false;
 		Tap ("VideoForEnergy");
 		Assert.Equal ("8", Text ("Energy"));
-		Assert.Equal (1, Count ("AdMob: rewarded video shown"));
+		// AdMob loads its next video after each; one closed early pays nothing.
+		AndroidAdMobController.Available = AndroidAdMobController.WatchedToEnd = false;
+		Tap ("VideoForEnergy");
+		Assert.Equal ("8", Text ("Energy"));
+		Assert.Equal (2, Count ("AdMob: rewarded video shown"));
 		Tap ("VideoForMoney");
 		Assert.Equal ("60,000.00", Text ("Money"));
 		Assert.Equal ("8", Text ("Energy"));

@@ -1,5 +1,6 @@
 // Stand-in for the Stan's Assets AdMob plug-in: no network. Loading an ad raises its loaded event,
-// an interstitial opens and closes, a rewarded video closes at its end. Each call prints a line.
+// an interstitial opens and closes, a rewarded video rewards and closes at its end. Each call
+// prints a line.
 using System;
 using UnityEngine;
 
@@ -8,10 +9,14 @@ public class AndroidAdMobController : SA.Common.Pattern.Singleton<AndroidAdMobCo
 	/// <summary>A test may make AdMob unavailable: then no ad loads.</summary>
 	public static bool Available = true;
 
+	/// <summary>A test may have the user close a rewarded video early: then it rewards nothing.</summary>
+	public static bool WatchedToEnd = true;
+
 	public event Action OnInterstitialLoaded;
 	public event Action OnInterstitialOpened;
 	public event Action OnInterstitialClosed;
 	public event Action OnRewardedVideoLoaded;
+	public event Action OnRewarded;
 	public event Action OnRewardedVideoAdClosed;
 
 	public bool IsInited { get; private set; }
@@ -55,7 +60,9 @@ public class AndroidAdMobController : SA.Common.Pattern.Singleton<AndroidAdMobCo
 
 	public void ShowRewardedVideo ()
 	{
-		Debug.Log ("AdMob: rewarded video shown");
+		Debug.Log ("AdMob: rewarded video shown" + (WatchedToEnd ? "" : ", closed early"));
+		if (WatchedToEnd && OnRewarded != null)
+			OnRewarded ();
 		if (OnRewardedVideoAdClosed != null)
 			OnRewardedVideoAdClosed ();
 	}
