@@ -84,6 +84,7 @@ public class QuestDataWindowController : MonoBehaviour
         SelectedQuest.OnQuestTimerChange -= SelectedQuest_OnQuestTimerChange;
         SelectedQuest.QuestMaterial.OnCompanyMaterialCountChange -= UpdateMaterialCount;
         SelectedQuest.OnQuestRemoved -= SelectedQuest_OnQuestRemoved;
+        SelectedQuest.OnQuestCompleted -= CloseWindow;
         SelectedQuest = null;
 
         CloseWindow();
@@ -158,8 +159,9 @@ public class QuestDataWindowController : MonoBehaviour
                 needcount = 0f;
             }
 
-            // While below target, the need label shows the amount still missing. With 30 of 100 in
-            // stock it reads "70" "/ 100" and the bar fills to 0.3.
+            // While below target, the button is disabled and the need label shows the amount still
+            // missing. With 30 of 100 in stock it reads "70" "/ 100" and the bar fills to 0.3.
+            CompleteQuestButton.interactable = false;
             QuestMaterialNeedCount.text = needcount.ToString("N0");
             QuestMaterialCount.text = "/ " + SelectedQuest.QuestMaterialCount.ToString("N0");
 

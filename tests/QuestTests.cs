@@ -48,6 +48,12 @@ public class QuestTests : GameTest
 		Tap ("CompleteQuest");
 		Assert.True (Shown ("QuestDataPanel"));
 		Assert.Equal (10, Rows ("SELECT * FROM Quests").Count);
+
+		// Stock that reaches the count enables it, and stock that falls back disables it.
+		q.QuestMaterial.AddMaterial (q.QuestMaterialCount);
+		Assert.True (Scene.Find ("CompleteQuest").GetComponent<Button> ().IsInteractable ());
+		q.QuestMaterial.RemoveMaterial (1f);
+		Assert.False (Scene.Find ("CompleteQuest").GetComponent<Button> ().IsInteractable ());
 	}
 
 	[Fact]
