@@ -65,26 +65,25 @@ public class ConfirmationController : JaldeRexSingleton<ConfirmationController>
 
 	public void CancelClick (Action ExtraAction)
 	{
+		InnerPanel.SetActive (false);
+		Background.SetActive (false);
+
 		if (ExtraAction != null) {
 			ExtraAction ();
 		}
-
-		InnerPanel.SetActive (false);
-		Background.SetActive (false);
 	}
 
 	/// <summary>
-	/// The callback runs before the panels are hidden, so a callback that opens a new dialog is
-	/// closed again right after.
+	/// The panels are hidden before the callback runs, so a callback may open a new dialog.
 	/// </summary>
 	public void OKClick (Action ExtraAction)
 	{
+		InnerPanel.SetActive (false);
+		Background.SetActive (false);
+
 		if (ExtraAction != null) {
 			ExtraAction ();
 		}
-		
-		InnerPanel.SetActive (false);
-		Background.SetActive (false);
 	}
 
 }

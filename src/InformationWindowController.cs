@@ -36,17 +36,16 @@ public class InformationWindowController : JaldeRexSingleton<InformationWindowCo
 	}
 
 	/// <summary>
-	/// The extra action runs before the window hides, so an action that opens a new dialog is
-	/// hidden by the lines that follow.
+	/// The window hides before the extra action runs, so an action may open a new dialog here.
 	/// </summary>
 	public void CancelClick(Action ExtraAction){
-		if(ExtraAction != null) ExtraAction();
 		InnerPanel.SetActive(false);
 		Background.SetActive(false);
+		if(ExtraAction != null) ExtraAction();
 	}
 	public void OKClick(Action ExtraAction){
-		if(ExtraAction != null) ExtraAction();
 		InnerPanel.SetActive(false);
 		Background.SetActive(false);
+		if(ExtraAction != null) ExtraAction();
 	}
 }

@@ -39,6 +39,17 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
+	public void ADialogsButtonMayOpenTheNextDialog ()
+	{
+		ConfirmationController.Instance.SetConfirmationWindow ("First", "", 0f, "OK", () => ConfirmationController.Instance.SetConfirmationWindow ("Second", "", 0f, "OK"));
+		Tap ("ConfirmOK");
+		Assert.Equal ("Second", Text ("ConfirmationPanel/Title"));
+		InformationWindowController.Instance.SetInformationWindow ("First", "", null, () => InformationWindowController.Instance.SetInformationWindow ("Second", ""));
+		Tap ("InfoCancel");
+		Assert.Equal ("Second", Text (InfoPanel + "Title"));
+	}
+
+	[Fact]
 	public void LandExplorationCostsAndListsFiveLandMaterials ()
 	{
 		Tap ("MapItem_A1");
