@@ -110,7 +110,7 @@ public class GameSettings : JaldeRexSingleton<GameSettings>
 		{ 1, 100000 },
 		{ 1, 250000 },
 		{ 1, 500000 },
-		{ 1, 100000 },
+		{ 1, 1000000 },
 		{ 1, 2000000 },
 		{ 1, 5000000 }
 	};
@@ -153,7 +153,7 @@ public class GameSettings : JaldeRexSingleton<GameSettings>
 		{ 1, 100000 },
 		{ 1, 250000 },
 		{ 1, 500000 },
-		{ 1, 100000 },
+		{ 1, 1000000 },
 		{ 1, 2000000 },
 		{ 1, 5000000 }
 

@@ -185,6 +185,9 @@ public class MapItem : MonoBehaviour, IPointerClickHandler {
 		}
 	}
 
+	// One generator for all tiles: generators made in the same millisecond would share a seed.
+	static System.Random rng = new System.Random();
+
 	/// <summary>
 	/// Runs on each Company.OnExtractMaterial tick while subscribed. Materials locked behind a
 	/// higher NeedResourceBuildingLevel than the current building level are skipped until the
@@ -195,8 +198,6 @@ public class MapItem : MonoBehaviour, IPointerClickHandler {
 		if (Building!=null) {
 
 			// Get Random Material
-			System.Random rng = new System.Random();
-
 			if (Building.BuildingID == 0)
 			{
 				// Picks one eligible material uniformly at random: rng.Next(n) returns 0..n-1, so
