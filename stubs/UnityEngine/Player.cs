@@ -301,13 +301,14 @@ namespace UnityEngine
 
 		static void Kill (GameObject go)
 		{
-			foreach (GameObject g in Tree (go).ToArray ()) {
+			GameObject[] tree = Tree (go).ToArray ();
+			foreach (GameObject g in tree) {
 				foreach (Component c in g.components) {
 					if (c is MonoBehaviour mb && mb.awoken)
 						Send (mb, "OnDestroy");
 				}
 			}
-			foreach (GameObject g in Tree (go).ToArray ()) {
+			foreach (GameObject g in tree) {
 				g.destroyed = true;
 				objects.Remove (g);
 				foreach (Component c in g.components) {
