@@ -17,14 +17,14 @@ public class MaterialBarController : MonoBehaviour, IPointerClickHandler
         // Unhooks from the previous material so a reused bar does not update for two deposits.
         if ( Material != null )
         {
-            Material.OnMapItemMaterialExtract -= new MapItemMaterial.MapItemMaterialAction(UpdateMapItemMaterial);
+            Material.OnMapItemMaterialExtract -= UpdateMapItemMaterial;
         }
 
         Material = Mat;
-        Material.OnMapItemMaterialExtract += new MapItemMaterial.MapItemMaterialAction(UpdateMapItemMaterial);
+        Material.OnMapItemMaterialExtract += UpdateMapItemMaterial;
         // The consumed handler on the previous material is never removed here, only in
         // DeleteEvents.
-        Material.OnMapItemMaterialConsumed += new MapItemMaterial.MapItemMaterialAction(DeleteEvents);
+        Material.OnMapItemMaterialConsumed += DeleteEvents;
         UpdateTXT();
     }
 
@@ -33,8 +33,8 @@ public class MaterialBarController : MonoBehaviour, IPointerClickHandler
         // Ignores consumption of a material this bar no longer shows.
         if (Material == MIMaterial)
         {
-            Material.OnMapItemMaterialExtract -= new MapItemMaterial.MapItemMaterialAction(UpdateMapItemMaterial);
-            Material.OnMapItemMaterialConsumed -= new MapItemMaterial.MapItemMaterialAction(DeleteEvents);
+            Material.OnMapItemMaterialExtract -= UpdateMapItemMaterial;
+            Material.OnMapItemMaterialConsumed -= DeleteEvents;
             if (TXT_MaterialAmount != null)
             {
                 TXT_MaterialAmount.text = "0.00";

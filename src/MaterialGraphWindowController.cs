@@ -22,14 +22,14 @@ public class MaterialGraphWindowController : MonoBehaviour
     void Awake()
     {
         // Subscribed in Awake and removed in OnDestroy.
-        CompanyMaterialBar.OnCompanyMaterialClicked += new CompanyMaterialBar.CompanyMaterialBarAction(OpenMaterialSellPanel);
-        MaterialBarController.OnMaterialClicked += new MaterialBarController.MaterialBarAction(GetCompanyMaterial);
+        CompanyMaterialBar.OnCompanyMaterialClicked += OpenMaterialSellPanel;
+        MaterialBarController.OnMaterialClicked += GetCompanyMaterial;
     }
 
     void OnDestroy()
     {
-        CompanyMaterialBar.OnCompanyMaterialClicked -= new CompanyMaterialBar.CompanyMaterialBarAction(OpenMaterialSellPanel);
-        MaterialBarController.OnMaterialClicked -= new MaterialBarController.MaterialBarAction(GetCompanyMaterial);
+        CompanyMaterialBar.OnCompanyMaterialClicked -= OpenMaterialSellPanel;
+        MaterialBarController.OnMaterialClicked -= GetCompanyMaterial;
     }
 
     void GetCompanyMaterial(MapItemMaterial MIMaterial)
@@ -47,10 +47,10 @@ public class MaterialGraphWindowController : MonoBehaviour
     {
         if (LastCompanyMaterial != null)
         {
-            LastCompanyMaterial.OnCompanyMaterialPriceChange -= new CompanyMaterials.CompanyMaterialction(UpdateMaterialPrice);
+            LastCompanyMaterial.OnCompanyMaterialPriceChange -= UpdateMaterialPrice;
         }
         LastCompanyMaterial = CMaterial;
-        LastCompanyMaterial.OnCompanyMaterialPriceChange += new CompanyMaterials.CompanyMaterialction(UpdateMaterialPrice);
+        LastCompanyMaterial.OnCompanyMaterialPriceChange += UpdateMaterialPrice;
         MaterialName.text = LastCompanyMaterial.MaterialCount.ToString("N2", System.Globalization.CultureInfo.CreateSpecificCulture("tr-TR")) + " x " + LastCompanyMaterial.MaterialName;
         string bname = "Mine";
         // Material IDs 23 and 24 show the oil building name instead of mine.

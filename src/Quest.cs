@@ -24,7 +24,7 @@ public class Quest
         QuestMaterial = CM;
         // Subscribes at construction and unsubscribes only when the timer runs out, so a quest
         // removed earlier keeps ticking.
-        GameController.OnUpdatedTriggered += new GameController.GameAction(ReduceQuestTimer);
+        GameController.OnUpdatedTriggered += ReduceQuestTimer;
     }
 
     void ReduceQuestTimer()
@@ -41,7 +41,7 @@ public class Quest
         else
         {
             // Unsubscribes first so the end is reported to the company only once.
-            GameController.OnUpdatedTriggered -= new GameController.GameAction(ReduceQuestTimer);
+            GameController.OnUpdatedTriggered -= ReduceQuestTimer;
             QuestEndTime = 0;
             JaldeRexSingleton<Company>.Instance.QuestTimeEnd(this);
             if (OnQuestTimerEnd != null)

@@ -29,12 +29,12 @@ public class QuestBar : MonoBehaviour, IPointerClickHandler
     {
         if (CompanyQuest != null)
         {
-            CompanyQuest.OnQuestTimerChange -= new Quest.QuestAction(UpdateQuestTimer);
-            CompanyQuest.OnQuestRemoved -= new Quest.QuestAction(CompanyQuest_OnQuestRemoved);
+            CompanyQuest.OnQuestTimerChange -= UpdateQuestTimer;
+            CompanyQuest.OnQuestRemoved -= CompanyQuest_OnQuestRemoved;
         }
         if (QuestCompanyMaterial != null)
         {
-            QuestCompanyMaterial.OnCompanyMaterialCountChange -= new CompanyMaterials.CompanyMaterialction(UpdateQuestMaterialCount);
+            QuestCompanyMaterial.OnCompanyMaterialCountChange -= UpdateQuestMaterialCount;
         }
         Destroy(this.gameObject);
     }
@@ -42,10 +42,10 @@ public class QuestBar : MonoBehaviour, IPointerClickHandler
     public void setQuestBarData( Quest Q )
     {
         CompanyQuest = Q;
-        CompanyQuest.OnQuestTimerChange += new Quest.QuestAction(UpdateQuestTimer);
-        CompanyQuest.OnQuestRemoved += new Quest.QuestAction(CompanyQuest_OnQuestRemoved);
+        CompanyQuest.OnQuestTimerChange += UpdateQuestTimer;
+        CompanyQuest.OnQuestRemoved += CompanyQuest_OnQuestRemoved;
         QuestCompanyMaterial = Q.QuestMaterial;
-        QuestCompanyMaterial.OnCompanyMaterialCountChange += new CompanyMaterials.CompanyMaterialction(UpdateQuestMaterialCount);
+        QuestCompanyMaterial.OnCompanyMaterialCountChange += UpdateQuestMaterialCount;
         UpdateQuestData();
     }
 
@@ -54,9 +54,9 @@ public class QuestBar : MonoBehaviour, IPointerClickHandler
     /// </summary>
     void CompanyQuest_OnQuestRemoved()
     {
-        CompanyQuest.OnQuestTimerChange -= new Quest.QuestAction(UpdateQuestTimer);
-        CompanyQuest.OnQuestRemoved -= new Quest.QuestAction(CompanyQuest_OnQuestRemoved);
-        QuestCompanyMaterial.OnCompanyMaterialCountChange -= new CompanyMaterials.CompanyMaterialction(UpdateQuestMaterialCount);
+        CompanyQuest.OnQuestTimerChange -= UpdateQuestTimer;
+        CompanyQuest.OnQuestRemoved -= CompanyQuest_OnQuestRemoved;
+        QuestCompanyMaterial.OnCompanyMaterialCountChange -= UpdateQuestMaterialCount;
         Destroy(this.gameObject);
     }
 
