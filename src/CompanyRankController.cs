@@ -12,9 +12,9 @@ public class CompanyRankController : JaldeRexSingleton<CompanyRankController>
     public Image LoginImage;
     public Sprite GooglePlayServices;
     public Sprite iOSGameCenter;
-    Int32 ShadowEffectsID;
+    int ShadowEffectsID;
     public Vector2[] ShadowEffects = new Vector2[2] { new Vector2(-3, -3), new Vector2(0, 0) };
-    Single MarkLoginButtonEffectSpeed = 2.0f;
+    float MarkLoginButtonEffectSpeed = 2.0f;
     string LeaderBoardName = "leaderboard_highscore";
     string LeaderBoardID = "YOUR_LEADERBOARD_ID";
 
