@@ -141,7 +141,7 @@ public class MapFieldPanelController : MonoBehaviour {
 			float HighValue = SelectedMapItem.FieldMaterials.Count * 35;
 			StockScrollContent.GetComponent<RectTransform>().sizeDelta = new Vector2(StockScrollContent.GetComponent<RectTransform>().sizeDelta.x, HighValue);
 			foreach(MapItemMaterial matData in SelectedMapItem.FieldMaterials){
-				GameObject newMaterialBar = Instantiate(MaterialBarPrefab) as GameObject;
+				GameObject newMaterialBar = Instantiate(MaterialBarPrefab);
 				newMaterialBar.transform.SetParent(StockScrollContent.transform);
 				// The scale is reset after reparenting because a UI parent can change the new
 				// bar's scale.

@@ -128,7 +128,7 @@ public class QuestPanelController : MonoBehaviour
 
     IEnumerator AddQuests(Quest Q)
     {
-        GameObject GO = Instantiate(QuestBarPrefab) as GameObject;
+        GameObject GO = Instantiate(QuestBarPrefab);
         GO.name = "Quest_" + Q.QuestID + string.Empty;
         GO.transform.SetParent(ContentField.transform);
         // Scale is reset after reparenting, because SetParent keeps the world scale by default.

@@ -54,7 +54,7 @@ public class StockPanelController : MonoBehaviour {
 
     IEnumerator AddCompanyMaterial(CompanyMaterials CMat)
     {
-        GameObject GO = Instantiate(CompanyMaterialBarPrefab) as GameObject;
+        GameObject GO = Instantiate(CompanyMaterialBarPrefab);
         GO.name = "Material_" + CMat.MaterialID + string.Empty;
         GO.transform.SetParent(ContentField.transform);
         GO.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
