@@ -81,11 +81,6 @@ public class QuestBar : MonoBehaviour, IPointerClickHandler
         {
             UpdateQuestTimer();
             QuestMaterialName.text = CompanyQuest.QuestMaterial.MaterialName;
-            float needcount = CompanyQuest.QuestMaterialCount - QuestCompanyMaterial.MaterialCount;
-            if (needcount < 0)
-            {
-                needcount = 0;
-            }
             UpdateQuestMaterialCount();
             // QuestAvatarID indexes the company's avatar array and must be within its range.
             AvatarImage.sprite = JaldeRexSingleton<Company>.Instance.QuestAvatars[CompanyQuest.QuestAvatarID];
