@@ -17,6 +17,13 @@ public class UI_CompanyMoney : MonoBehaviour, IPointerClickHandler
         Company.OnCompanyMoneyChanged += UpdateMoney;
         GameController.OnGameReset += UpdateMoney;
     }
+
+    void OnDestroy()
+    {
+        Company.OnCompanyReady -= UpdateMoney;
+        Company.OnCompanyMoneyChanged -= UpdateMoney;
+        GameController.OnGameReset -= UpdateMoney;
+    }
     
     void UpdateMoney()
     {
